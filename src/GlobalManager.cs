@@ -186,7 +186,7 @@ public class GlobalManager : MonoBehaviour {
         m_BgmObj.audio.Play();
     }
 
-    public GameObject PlaySoundEffect(string seName, bool loop) {
+    public GameObject PlaySoundEffect(string seName, bool loop = false) {
         if ((0f == m_VolumeSound) || (null == seName) || (String.Empty == seName)) {
             return null;
         }
@@ -208,7 +208,7 @@ public class GlobalManager : MonoBehaviour {
     }
 
     public GameObject GetSoundEffect(string seName) {
-        if ((0f == m_VolumeSound) || (null == seName) || (String.Empty == seName)) {
+        if ((null == seName) || (String.Empty == seName)) {
             return null;
         }
                
