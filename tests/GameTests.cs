@@ -56,8 +56,10 @@ public class GameTests : Play
 
         Touch(true, a);
         Assert.Equal(Block.State.normal, At(b).GetState());
-        Touch(false, a);
+        Touch(true, b);
+        Touch(false, b);
         Assert.Equal(Block.State.normal, At(a).GetState());
+        Assert.Equal(Block.State.normal, At(b).GetState());
         Assert.Equal(0, Score());
     }
 

@@ -13,6 +13,7 @@ public class LibraryTests : Play
         Assert.Equal("C", history.Undo());
         Assert.Equal("B", history.Undo());
         Assert.Null(history.Undo());
+        Assert.Null(history.Undo());
         Assert.Equal("B", history.Redo());
         history.Add("E");
         Assert.Null(history.Redo());
