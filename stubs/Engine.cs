@@ -54,9 +54,8 @@ namespace UnityEngine
         public void Set(float x, float y, float width, float height) { this = new Rect(x, y, width, height); }
 
         public float x { get { return m_XMin; } set { m_XMin = value; } }
-        public float y { get { return m_YMin; } set { m_YMin = value; } }
-        public float width { get { return m_Width; } set { m_Width = value; } }
-        public float height { get { return m_Height; } set { m_Height = value; } }
+        public float width { get { return m_Width; } }
+        public float height { get { return m_Height; } }
 
         // Setting one edge keeps the opposite one where it is.
         public float xMin { get { return m_XMin; } set { m_Width += m_XMin - value; m_XMin = value; } }
@@ -181,7 +180,6 @@ namespace UnityEngine
     {
         LinuxPlayer,
         IPhonePlayer,
-        Android,
     }
 
     public static class Application

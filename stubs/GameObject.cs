@@ -33,6 +33,7 @@ namespace UnityEngine
 
         public override int GetHashCode() { return base.GetHashCode(); }
 
+        // The scripts instantiate GameObjects only.
         public static T Instantiate<T>(T original) where T : Object
         {
             GameObject source = original as GameObject;
@@ -273,10 +274,6 @@ namespace UnityEngine
             get { return parent == null ? localPosition : parent.position + localPosition; }
             set { localPosition = parent == null ? value : value - parent.position; }
         }
-
-        public int childCount { get { return m_GameObject.m_Children.Count; } }
-
-        public Transform GetChild(int index) { return m_GameObject.m_Children[index].transform; }
 
         public Transform FindChild(string name)
         {
