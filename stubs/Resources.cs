@@ -14,6 +14,7 @@ namespace UnityEngine
     public static class Resources
     {
         private static Dictionary<string, Object> s_Assets = new Dictionary<string, Object>();
+        private static string[] s_Files;
 
         public static Object Load(string path) { return Load(path, typeof(Object)); }
 
@@ -32,8 +33,9 @@ namespace UnityEngine
         private static IEnumerable<Object> Find(string path, bool inFolder)
         {
             string root = Path.Combine(AppContext.BaseDirectory, "Resources");
-            if (!Directory.Exists(root)) yield break;
-            foreach (string file in Directory.GetFiles(root, "*", SearchOption.AllDirectories))
+            if (s_Files == null)
+                s_Files = Directory.Exists(root) ? Directory.GetFiles(root, "*", SearchOption.AllDirectories) : new string[0];
+            foreach (string file in s_Files)
             {
                 string relative = Path.GetRelativePath(root, inFolder ? Path.GetDirectoryName(file) : Path.ChangeExtension(file, null));
                 if (string.Equals(relative.Replace('\\', '/'), path.TrimEnd('/'), StringComparison.OrdinalIgnoreCase))
