@@ -76,7 +76,7 @@ public class Background_Mover : MonoBehaviour {
 
             m_Transform.anchoredPosition = m_Position;
 
-            m_Transform.Rotate(0f, 0f, m_SpeedRotation);
+            m_Transform.Rotate(0f, 0f, Time.deltaTime * m_SpeedRotation);
         }
     }
 }

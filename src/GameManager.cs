@@ -73,6 +73,7 @@ public class GameManager : GameManagerSingletonBase<GameManager> {
 //-------------------------------------------------
     
     public State                m_GameState = State.loading;
+    private State               m_PauseState = State.play;
     
     public Transform            m_Canvas;
     public Transform            m_Canvas_BG;    
@@ -505,12 +506,17 @@ public class GameManager : GameManagerSingletonBase<GameManager> {
 
     public void SetPause() {
         GlobalManager.Instance.PlaySoundEffect("click");
+        if( m_GameState != State.Pause ) {
+            m_PauseState = m_GameState;
+        }
         m_GameState = State.Pause;
     }
 
     public void SetReplay() {
         GlobalManager.Instance.PlaySoundEffect("click");
-        m_GameState = State.play;
+        if( m_GameState == State.Pause ) {
+            m_GameState = m_PauseState;
+        }
     }
 
 
@@ -913,6 +919,7 @@ public class GameManager : GameManagerSingletonBase<GameManager> {
         
         m_SelectBlock_Type  = Block.Type.none;        
         m_SelectBlock.Clear();
+        m_BombBlock.Clear();
         
         m_TimeBG.sprite     = m_Sprite[(int)SpriteType.Topbox];
         m_TimeText.text     = System.Convert.ToString(m_GameTime);

@@ -1,7 +1,8 @@
 /*
  * Gives each manager type T one shared instance: Instance returns the stored one, otherwise finds
- * one in the scene, otherwise adds T to a new GameObject, then calls Initialize on it. Awake lets
- * the first component to wake claim the slot, and every Awake keeps the screen from sleeping.
+ * one in the scene and calls Initialize on it, otherwise adds T to a new GameObject, whose Awake
+ * initializes it. Awake lets the first component to wake claim the slot, and every Awake keeps the
+ * screen from sleeping.
  */
 using UnityEngine;
 
@@ -19,7 +20,7 @@ public abstract class GameManagerSingletonBase<T> : MonoBehaviour where T : Game
         get
         {
             // The search runs only while the field is empty, so the getter calls Initialize only
-            // when it fills the field.
+            // when it fills the field with a component found in the scene.
             if (m_Instance == null)
             {
                 m_Instance = FindObjectOfType(typeof(T)) as T;
@@ -35,7 +36,10 @@ public abstract class GameManagerSingletonBase<T> : MonoBehaviour where T : Game
                         Debug.LogError("Problem during the creation of " + typeof(T).ToString());
                     }
                 }
-                m_Instance.Initialize();
+                else
+                {
+                    m_Instance.Initialize();
+                }
             }
             return m_Instance;
         }

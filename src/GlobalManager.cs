@@ -13,7 +13,6 @@ public class GlobalManager : MonoBehaviour {
 
     private float m_VolumeBGM = 1.0f;
     private float m_VolumeSound = 1.0f;
-    private uint m_VolumeSaveCount = 0;
 
     private static GlobalManager m_Instance = null;
 
@@ -56,7 +55,9 @@ public class GlobalManager : MonoBehaviour {
                         Debug.LogError("Problem during the creation of " + typeof(GlobalManager).ToString());
                     }
                 }
-                m_Instance.Initialize();
+                else {
+                    m_Instance.Initialize();
+                }
             }
 
             return m_Instance;
@@ -125,19 +126,13 @@ public class GlobalManager : MonoBehaviour {
             }
         }
 
-        ++m_VolumeSaveCount;
-        if ((0 == (m_VolumeSaveCount % 2))) {
-            PlayerPrefsX.SecuritySetFloat("VolumeBGM", m_VolumeBGM);
-        }
+        PlayerPrefsX.SecuritySetFloat("VolumeBGM", m_VolumeBGM);
     } 
     
     public void SetVolumeSound(float volume) {
         m_VolumeSound = Mathf.Clamp(volume, 0f, 1f);
 
-        ++m_VolumeSaveCount;
-        if ((0 == (m_VolumeSaveCount % 2))) {
-            PlayerPrefsX.SecuritySetFloat("VolumeSound", m_VolumeSound);
-        }
+        PlayerPrefsX.SecuritySetFloat("VolumeSound", m_VolumeSound);
     }
 
     public void StopBGM() {

@@ -168,6 +168,16 @@ public class GameTests : Play
         Assert.Contains("tx_time: 50", screen);
         Run("wait 2");
         Assert.All(Cells(), c => Assert.Equal(Block.State.normal, At(c).GetState()));
+
+        // A chain still exploding when the time is up is not carried into the next game.
+        while (Clock() > 0) Host.Frame(Shell.Frame);
+        Drag(Chains().First(p => p.Count == 3));
+        Run("wait 1");
+        Run("click btn_newgame");
+        while (GameManager.Instance.m_GameState != GameManager.State.play) Host.Frame(Shell.Frame);
+        Block[,] board = Shell.Board();
+        Run("wait 1");
+        Assert.Equal(board, Shell.Board());
         Run("wait 60");
         Assert.StartsWith("scene: title", Run("key Escape"));
     }

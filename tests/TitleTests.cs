@@ -1,6 +1,8 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -10,7 +12,12 @@ public class TitleTests : Play
     public void Start_OpensTheTitleWithTheBannerAndTheBgmAtItsSavedVolume()
     {
         PlayerPrefsX.SecuritySetFloat("VolumeBGM", 0.5f);
+        TextWriter error = Console.Error;
+        StringWriter log = new StringWriter();
+        Console.SetError(log);
         string screen = Start();
+        Console.SetError(error);
+        Assert.Single(Regex.Matches(log.ToString(), "ads: init"));
         Assert.Contains("scene: title | ad banner: shown", screen);
         Assert.Contains("sound: main loop 0.50", screen);
     }
@@ -38,8 +45,11 @@ public class TitleTests : Play
 
         Assert.Contains("main loop 0.60", Restart());
         Run("click btn_option");
+        Run("slide slider_sound 0.8");
         Run("click btn_Exit");
         Assert.True(Host.m_Quit);
+        Restart();
+        Assert.Contains("slider slider_sound: 0.80", Run("click btn_option"));
     }
 
     [Fact]
