@@ -542,7 +542,7 @@ public class GameManager : GameManagerSingletonBase<GameManager> {
 
     private void AddScore(int point) {
         m_Score += point;
-        m_ScoreText.text = System.Convert.ToString(string.Format("{0:#,##0}", m_Score));
+        m_ScoreText.text = string.Format("{0:#,##0}", m_Score);
 
         m_ScoreGauge += point;
         if( m_MaxGauge < m_ScoreGauge ) {
@@ -620,7 +620,7 @@ public class GameManager : GameManagerSingletonBase<GameManager> {
         int row = Mathf.Abs(Mathf.FloorToInt(dis.y / m_BlockHeight));
         int col = Mathf.Abs(Mathf.CeilToInt(dis.x / m_BlockWidth));
 
-        Vector2 pos = (Vector2)m_Pos_BlockFirst;
+        Vector2 pos = m_Pos_BlockFirst;
         pos.x = m_Pos_BlockFirst.x + (col * m_BlockWidth);
         pos.y = m_Pos_BlockFirst.y - (row * m_BlockHeight);
         m_TouchBlock.center = pos;
@@ -742,7 +742,7 @@ public class GameManager : GameManagerSingletonBase<GameManager> {
     }
     
     public float GetPos_BlockY(int row) {
-        return m_Pos_BlockFirst.y - ( (float)m_BlockHeight * row );
+        return m_Pos_BlockFirst.y - ( m_BlockHeight * row );
     }
 
     public Sprite GetBlockSprite(Block.Type type) {
@@ -819,8 +819,8 @@ public class GameManager : GameManagerSingletonBase<GameManager> {
 
         m_BlockRoot     = m_Stage.FindChild("blocks");
         SetRect(ref m_TouchZone, m_Stage.FindChild("pos").FindChild("pos_LT").position, m_Stage.FindChild("pos").FindChild("pos_RB").position);
-        m_BlockWidth    = (float)m_TouchZone.width / (float)GameValue.stageCol;
-        m_BlockHeight   = (float)m_TouchZone.height / (float)GameValue.stageRow;
+        m_BlockWidth    = m_TouchZone.width / (float)GameValue.stageCol;
+        m_BlockHeight   = m_TouchZone.height / (float)GameValue.stageRow;
         m_Pos_TimeIcon  = m_Stage.FindChild("pos").FindChild("Pos_TimeIcon").position;
 
 
@@ -888,7 +888,7 @@ public class GameManager : GameManagerSingletonBase<GameManager> {
             m_tempRemoveLine[i] = new List<Block>();
         }
 
-        int datSize = (int)GameValue.stageCol * (int)GameValue.stageRow * (int)2;
+        int datSize = (int)GameValue.stageCol * (int)GameValue.stageRow * 2;
         for( int i = 0, n = datSize; n > i; i++ ) {
             Block b = SingletonBase<ObjectPool>.Instance.GetObjectForType("prefab_block").GetComponent<Block>();
             m_tempRemoveLine[0].Add(b);

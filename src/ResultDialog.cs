@@ -42,7 +42,7 @@ public class ResultDialog : MonoBehaviour
 
 		Text score = dialog.FindChild("tx_score").GetComponent<Text>();
 		// For example, 12345 becomes "12,345 CM". The group separator follows the current culture.
-		score.text = System.Convert.ToString(string.Format("{0:#,##0} CM", point));
+		score.text = string.Format("{0:#,##0} CM", point);
 
 		dialog.FindChild("img_best").gameObject.SetActive(isBest);
 

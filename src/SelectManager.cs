@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using System;
 
 public class SelectManager : SingletonBase<SelectManager> {
     public Transform m_Root;
@@ -33,7 +32,7 @@ public class SelectManager : SingletonBase<SelectManager> {
 
     private string GetTimeString(int t) {
         if (t != 0) {
-            return Convert.ToString(string.Format("{0:#,##0} CM", t));
+            return string.Format("{0:#,##0} CM", t);
         } else {
             return "- CM";
         }
