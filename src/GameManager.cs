@@ -489,8 +489,7 @@ public class GameManager : GameManagerSingletonBase<GameManager> {
     }
 
     private bool loading() {
-        bool result = false;
-        result = loadMap();            
+        bool result = loadMap();
         GlobalManager.Instance.HideAds();
         return result;
     }
@@ -889,7 +888,7 @@ public class GameManager : GameManagerSingletonBase<GameManager> {
         }
 
         int datSize = (int)GameValue.stageCol * (int)GameValue.stageRow * 2;
-        for( int i = 0, n = datSize; n > i; i++ ) {
+        for( int i = 0; datSize > i; i++ ) {
             Block b = SingletonBase<ObjectPool>.Instance.GetObjectForType("prefab_block").GetComponent<Block>();
             m_tempRemoveLine[0].Add(b);
         }

@@ -33,7 +33,6 @@ public class OptionDialog : MonoBehaviour {
         m_MainWnd.SetActive(true);
 
         Vector2 size = Common_Option.GetComponent<RectTransform>().sizeDelta;
-        Vector3 pos = Vector3.zero;
 
         if (Application.platform == RuntimePlatform.IPhonePlayer) {
             size.y = 390.0f;
@@ -51,7 +50,7 @@ public class OptionDialog : MonoBehaviour {
 
         gameObject.SetActive(true);    
         transform.SetParent(parent);
-        transform.localPosition = pos;
+        transform.localPosition = Vector3.zero;
     }
    
     public void onButtonDlgClose() {
